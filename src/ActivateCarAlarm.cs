@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class ActivateCarAlarm : MonoBehaviour {
+
+    public ZombieSpawner[] spawners;
+    public CarSignalization car;
+    public ZombieSpawnController spawner;
+    public ActivateBoss ActivateBossObject;
+
+	// Use this for initialization
+	void Start () {
+        GetComponent<ZombieController>().OnDestroy += (() =>
+        {
+            Invoke("EnableAlarm", 1f);
+            var bots = FindObjectsOfType<AIController>();
+            bots[0].SetUseWaypoints(false);
+            bots[1].SetUseWaypoints(false);
+        });
+    }
+
+    void EnableAlarm()
+    {
+        car.Alarm();
+        Invoke("EnableSpawner", 2f);
+    }
+    void EnableSpawner()
+    {
+        spawner.enabled = true;
+        spawner.ForceInfection(spawners, 0, 150f, 50f, true);
+        spawner.OnInfectionEnd += (() =>
+        {
+            Invoke("BossAlarm", 0.5f);
+            Invoke("DestroySpawner", 5f);
+            var bots = FindObjectsOfType<AIController>();
+            
+        });
+    }
+
+    void DestroySpawner()
+    {
+        Destroy(spawner);
+    }
+
+    void BossAlarm()
+    {
+        ActivateBossObject.Alarm();
+    }
+}
