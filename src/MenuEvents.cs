@@ -117,13 +117,16 @@ public class MenuEvents : MonoBehaviour
         }
 
         statistics.transform.FindChild("StatisticsPanel").FindChild("InfectedKilled").FindChild("ValueP1").GetComponent<Text>().text = GameController.Player.infectedKilled.ToString();
-        statistics.transform.FindChild("StatisticsPanel").FindChild("InfectedKilled").FindChild("ValueP2").GetComponent<Text>().text = GameController.CPU.infectedKilled.ToString();
+        if (GameController.CPU != null)
+            statistics.transform.FindChild("StatisticsPanel").FindChild("InfectedKilled").FindChild("ValueP2").GetComponent<Text>().text = GameController.CPU.infectedKilled.ToString();
 
         statistics.transform.FindChild("StatisticsPanel").FindChild("DamageToBosses").FindChild("ValueP1").GetComponent<Text>().text = GameController.Player.bossesDamage.ToString();
-        statistics.transform.FindChild("StatisticsPanel").FindChild("DamageToBosses").FindChild("ValueP2").GetComponent<Text>().text = GameController.CPU.bossesDamage.ToString();
+        if (GameController.CPU != null)
+            statistics.transform.FindChild("StatisticsPanel").FindChild("DamageToBosses").FindChild("ValueP2").GetComponent<Text>().text = GameController.CPU.bossesDamage.ToString();
 
         statistics.transform.FindChild("StatisticsPanel").FindChild("DamageReceived").FindChild("ValueP1").GetComponent<Text>().text = GameController.Player.damageReceived.ToString();
-        statistics.transform.FindChild("StatisticsPanel").FindChild("DamageReceived").FindChild("ValueP2").GetComponent<Text>().text = GameController.CPU.damageReceived.ToString();
+        if (GameController.CPU != null)
+            statistics.transform.FindChild("StatisticsPanel").FindChild("DamageReceived").FindChild("ValueP2").GetComponent<Text>().text = GameController.CPU.damageReceived.ToString();
 
         float t = Time.timeSinceLevelLoad;
 
