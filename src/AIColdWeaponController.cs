@@ -11,7 +11,7 @@ public class AIColdWeaponController : MonoBehaviour
 
     void Start()
     {
-        wp_ctrl = FindObjectOfType<AIWeaponController>();
+        wp_ctrl = GetComponentInParent<AIWeaponController>();
         GetComponent<Rigidbody>().isKinematic = false;
     }
 

@@ -88,8 +88,6 @@ namespace UnityEngine
 
 		public T GetComponent<T> () => components.OfType<T> ().FirstOrDefault ();
 		public T[] GetComponents<T> () => components.OfType<T> ().ToArray ();
-		public T GetComponentInChildren<T> () => GetComponentsInChildren<T> ().FirstOrDefault ();
-		public T[] GetComponentsInChildren<T> () => Engine.Tree (this).SelectMany (o => o.components.OfType<T> ()).ToArray ();
 
 		// Among active objects, by name.
 		public static GameObject Find (string name) => Engine.objects.FirstOrDefault (o => o.name == name && o.activeInHierarchy);
@@ -104,8 +102,13 @@ namespace UnityEngine
 		public bool CompareTag (string t) => gameObject.tag == t;
 		public T GetComponent<T> () => gameObject.GetComponent<T> ();
 		public T[] GetComponents<T> () => gameObject.GetComponents<T> ();
-		public T GetComponentInChildren<T> () => gameObject.GetComponentInChildren<T> ();
-		public T[] GetComponentsInChildren<T> () => gameObject.GetComponentsInChildren<T> ();
+		public T GetComponentInParent<T> ()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+				if (t.GetComponent<T> () is T c)
+					return c;
+			return default;
+		}
 	}
 
 	public class Behaviour : Component

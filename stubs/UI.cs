@@ -15,18 +15,27 @@ namespace UnityEngine.Events
 	public delegate void UnityAction ();
 	public delegate void UnityAction<T0> (T0 arg0);
 
-	public class UnityEvent
-	{
-		readonly List<UnityAction> calls = new List<UnityAction> ();
-		public void AddListener (UnityAction call) => calls.Add (call);
-		public void Invoke () { foreach (UnityAction c in calls.ToArray ()) c (); }
-	}
-
+	// A listener's exception is logged and the others still run, as in Unity.
 	public class UnityEvent<T0>
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>> ();
 		public void AddListener (UnityAction<T0> call) => calls.Add (call);
-		public void Invoke (T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray ()) c (arg0); }
+
+		public void Invoke (T0 arg0)
+		{
+			foreach (UnityAction<T0> c in calls.ToArray ())
+				try {
+					c (arg0);
+				} catch (System.Exception e) {
+					Debug.LogException (e);
+				}
+		}
+	}
+
+	public class UnityEvent : UnityEvent<object>
+	{
+		public void AddListener (UnityAction call) => AddListener (_ => call ());
+		public void Invoke () => Invoke (null);
 	}
 }
 
@@ -62,16 +71,16 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick = new ButtonClickedEvent ();
 	}
 
-	public class Dropdown : Selectable
+	// Setting a new value calls onValueChanged.
+	public class ValueControl<T> : Selectable
 	{
-		public class DropdownEvent : UnityEvent<int> { }
-		public DropdownEvent onValueChanged = new DropdownEvent ();
-		int _value;
+		public UnityEvent<T> onValueChanged = new UnityEvent<T> ();
+		T _value;
 
-		public int value {
+		public T value {
 			get => _value;
 			set {
-				if (_value == value)
+				if (Equals (_value, value))
 					return;
 				_value = value;
 				onValueChanged.Invoke (value);
@@ -79,22 +88,9 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Slider : Selectable
-	{
-		public class SliderEvent : UnityEvent<float> { }
-		public SliderEvent onValueChanged = new SliderEvent ();
-		float _value;
+	public class Dropdown : ValueControl<int> { }
 
-		public float value {
-			get => _value;
-			set {
-				if (_value == value)
-					return;
-				_value = value;
-				onValueChanged.Invoke (value);
-			}
-		}
-	}
+	public class Slider : ValueControl<float> { }
 }
 
 namespace UnityEngine.EventSystems
