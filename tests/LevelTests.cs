@@ -48,6 +48,16 @@ public class LevelTests
 		Assert.True (z.Health == -20 && b.infectedKilled == 1);
 	}
 
+	// Beside Campaign_2's RouteBot, the companion's axe reads its own swing
+	[Fact]
+	public void Job13_TheCompanionsAxeLandsBesideTheRouteBot ()
+	{
+		Play.Level (2);
+		var z = Zombie (GameObject.Find ("BotPlayer").transform.position + new Vector3 (0, 0, -5));
+		Game.Type ("150");
+		Assert.True (z.Health < 100);
+	}
+
 	// Campaign_2's RouteBot walks its route; with the route off it makes for the player, on again it is back on the route
 	[Fact]
 	public void Job17_RouteBotFollowsItsRouteWhileUseWaypointsIsOn ()
