@@ -65,7 +65,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag (string t) => tag == t;
 
 		public void SetActive (bool value)
 		{
@@ -99,7 +98,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public bool CompareTag (string t) => gameObject.tag == t;
 		public T GetComponent<T> () => gameObject.GetComponent<T> ();
 		public T[] GetComponents<T> () => gameObject.GetComponents<T> ();
 		public T GetComponentInParent<T> ()
@@ -114,7 +112,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-		public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
 	}
 
 	public class Coroutine { }
@@ -130,9 +127,6 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public void Invoke (string methodName, float time) => Engine.timers.Add (new Engine.Timer { target = this, method = methodName, at = Time.time + time });
-		public void CancelInvoke () => Engine.timers.RemoveAll (t => t.target == (object)this);
-		public void CancelInvoke (string methodName) => Engine.timers.RemoveAll (t => t.target == (object)this && t.method == methodName);
-		public bool IsInvoking (string methodName) => Engine.timers.Any (t => t.target == (object)this && t.method == methodName);
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
@@ -151,7 +145,6 @@ namespace UnityEngine
 		readonly List<Transform> children = new List<Transform> ();
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
 
 		public Vector3 position {
 			get => _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition;
@@ -164,7 +157,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler (value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler (value); }
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 right => rotation * Vector3.right;
@@ -202,26 +194,19 @@ namespace UnityEngine
 		public Transform FindChild (string name) => Find (name);
 
 		public void Rotate (Vector3 eulers) => localRotation = localRotation * Quaternion.Euler (eulers);
-		public void Rotate (float x, float y, float z) => Rotate (new Vector3 (x, y, z));
 		public void LookAt (Vector3 target) => rotation = Quaternion.LookRotation (target - position);
-		public void LookAt (Transform target) => LookAt (target.position);
-		public Vector3 TransformPoint (Vector3 p) => position + rotation * p;
 	}
 
 	public static class Time
 	{
-		public static float timeScale = 1, deltaTime, unscaledDeltaTime, fixedDeltaTime = 0.02f, time, realtimeSinceStartup;
+		public static float timeScale = 1, deltaTime, fixedDeltaTime = 0.02f, time;
 		internal static float levelStart;
 		public static float timeSinceLevelLoad => time - levelStart;
 	}
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		LeftShift, LeftControl, Mouse0, Mouse1, Mouse2
+		Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, E, Escape, F10, Mouse0
 	}
 
 	// Set by the host before each frame: held keys and buttons by name, those just pressed, the axes.
@@ -230,21 +215,15 @@ namespace UnityEngine
 		public static HashSet<string> Held = new HashSet<string> (), Down = new HashSet<string> ();
 		public static Dictionary<string, float> Axes = new Dictionary<string, float> ();
 		public static Vector3 mousePosition { get; set; }
-		public static bool GetKey (KeyCode key) => Held.Contains (key.ToString ());
 		public static bool GetKeyDown (KeyCode key) => Down.Contains (key.ToString ());
 		public static bool GetButton (string name) => Held.Contains (name);
 		public static bool GetButtonDown (string name) => Down.Contains (name);
 		public static float GetAxis (string name) => Axes.TryGetValue (name, out float v) ? v : 0;
-		public static float GetAxisRaw (string name) => GetAxis (name);
-		public static bool GetMouseButton (int button) => Held.Contains ("Mouse" + button);
-		public static bool GetMouseButtonDown (int button) => Down.Contains ("Mouse" + button);
 	}
 
 	public static class Debug
 	{
 		public static void Log (object message) => Engine.Log.Add (message?.ToString ());
-		public static void LogWarning (object message) => Log (message);
-		public static void LogError (object message) => Log (message);
 		public static void LogException (Exception e) => Log (e.GetType ().Name + ": " + e.Message + " " + e.StackTrace?.Split ('\n').FirstOrDefault ()?.Trim ());
 	}
 
@@ -286,7 +265,6 @@ namespace UnityEngine
 			File.WriteAllLines (Path, Values.Select (kv => kv.Key + "=" + kv.Value));
 		}
 
-		public static bool HasKey (string key) => Values.ContainsKey (key);
 		public static int GetInt (string key, int defaultValue = 0) => Values.TryGetValue (key, out string v) ? int.Parse (v, CultureInfo.InvariantCulture) : defaultValue;
 		public static float GetFloat (string key, float defaultValue = 0) => Values.TryGetValue (key, out string v) ? float.Parse (v, CultureInfo.InvariantCulture) : defaultValue;
 		public static void SetInt (string key, int value) => Set (key, value.ToString (CultureInfo.InvariantCulture));
@@ -343,7 +321,7 @@ namespace UnityEngine
 			sceneIndex = -1;
 			SceneName = null;
 			Time.timeScale = 1;
-			Time.time = Time.levelStart = Time.realtimeSinceStartup = realTime = fixedTime = 0;
+			Time.time = Time.levelStart = realTime = fixedTime = 0;
 			Input.Held.Clear ();
 			Input.Down.Clear ();
 			Input.Axes.Clear ();
@@ -372,12 +350,10 @@ namespace UnityEngine
 			if (index >= 0 && index < scenes.Count)
 				pending = index;
 			else
-				Debug.LogError ("Scene " + index + " couldn't be loaded: not in the build settings");
+				Debug.Log ("Scene " + index + " couldn't be loaded: not in the build settings");
 		}
 
 		internal static int IndexOf (string name) => scenes.FindIndex (s => s.name == name);
-
-		public static void Load (string name) => Load (IndexOf (name));
 
 		public static void Load (int index)
 		{
@@ -485,12 +461,12 @@ namespace UnityEngine
 		static void Call (string message)
 		{
 			foreach (MonoBehaviour m in Behaviours ()) {
-				if (m.destroyed || !m.isActiveAndEnabled)
+				if (m.destroyed || !m.enabled || !m.gameObject.activeInHierarchy)
 					continue;
 				if (!m.started) {
 					m.started = true;
 					Send (m, "Start");
-					if (m.destroyed || !m.isActiveAndEnabled)
+					if (m.destroyed || !m.enabled || !m.gameObject.activeInHierarchy)
 						continue;
 				}
 				Send (m, message);
@@ -508,8 +484,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			realTime += FrameTime;
-			Time.realtimeSinceStartup = realTime;
-			Time.unscaledDeltaTime = FrameTime;
 			float dt = FrameTime * Time.timeScale;
 			// Fixed steps out of scaled time: none while time stands still.
 			fixedTime += dt;
@@ -613,7 +587,6 @@ namespace UnityEngine
 			var go = new GameObject (source.name) { tag = source.tag, layer = source.layer, active = source.active };
 			go.transform.localPosition = source.transform.localPosition;
 			go.transform.localRotation = source.transform.localRotation;
-			go.transform.localScale = source.transform.localScale;
 			map [source] = go;
 			map [source.transform] = go.transform;
 			foreach (Component c in source.components)

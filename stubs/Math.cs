@@ -8,14 +8,10 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero => new Vector2 (0, 0);
-		public float magnitude => Mathf.Sqrt (x * x + y * y);
 		public static Vector2 operator + (Vector2 a, Vector2 b) => new Vector2 (a.x + b.x, a.y + b.y);
 		public static Vector2 operator - (Vector2 a, Vector2 b) => new Vector2 (a.x - b.x, a.y - b.y);
-		public static Vector2 operator * (Vector2 a, float d) => new Vector2 (a.x * d, a.y * d);
 		public static implicit operator Vector2 (Vector3 v) => new Vector2 (v.x, v.y);
 		public static implicit operator Vector3 (Vector2 v) => new Vector3 (v.x, v.y, 0);
-		public override string ToString () => $"({x:F1}, {y:F1})";
 	}
 
 	public struct Vector3
@@ -26,11 +22,8 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3 (0, 0, 0);
 		public static Vector3 one => new Vector3 (1, 1, 1);
 		public static Vector3 up => new Vector3 (0, 1, 0);
-		public static Vector3 down => new Vector3 (0, -1, 0);
 		public static Vector3 forward => new Vector3 (0, 0, 1);
-		public static Vector3 back => new Vector3 (0, 0, -1);
 		public static Vector3 right => new Vector3 (1, 0, 0);
-		public static Vector3 left => new Vector3 (-1, 0, 0);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => Mathf.Sqrt (sqrMagnitude);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -38,14 +31,6 @@ namespace UnityEngine
 		public static float Distance (Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Dot (Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross (Vector3 a, Vector3 b) => new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		public static Vector3 ClampMagnitude (Vector3 v, float max) => v.magnitude > max ? v.normalized * max : v;
-		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01 (t);
-		public static Vector3 MoveTowards (Vector3 a, Vector3 b, float maxDelta)
-		{
-			Vector3 d = b - a;
-			float m = d.magnitude;
-			return m <= maxDelta || m == 0 ? b : a + d / m * maxDelta;
-		}
 		public static float Angle (Vector3 a, Vector3 b)
 		{
 			float d = a.magnitude * b.magnitude;
@@ -161,10 +146,8 @@ namespace UnityEngine
 		public Color (float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color black => new Color (0, 0, 0);
 		public static Color white => new Color (1, 1, 1);
-		public static Color red => new Color (1, 0, 0);
 		public static Color green => new Color (0, 1, 0);
 		public static Color yellow => new Color (1, 0.92f, 0.016f);
-		public static Color clear => new Color (0, 0, 0, 0);
 	}
 
 	public struct Rect
@@ -185,19 +168,11 @@ namespace UnityEngine
 		public static float Atan2 (float y, float x) => (float)Math.Atan2 (y, x);
 		public static float Sqrt (float f) => (float)Math.Sqrt (f);
 		public static float Abs (float f) => Math.Abs (f);
-		public static float Sign (float f) => f >= 0 ? 1 : -1;
 		public static float Min (float a, float b) => Math.Min (a, b);
 		public static float Max (float a, float b) => Math.Max (a, b);
-		public static int Min (int a, int b) => Math.Min (a, b);
-		public static int Max (int a, int b) => Math.Max (a, b);
 		public static float Clamp (float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp (int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01 (float v) => Clamp (v, 0, 1);
-		public static float Lerp (float a, float b, float t) => a + (b - a) * Clamp01 (t);
-		public static float MoveTowards (float a, float b, float maxDelta) => Math.Abs (b - a) <= maxDelta ? b : a + Sign (b - a) * maxDelta;
 		public static int FloorToInt (float f) => (int)Math.Floor (f);
-		public static int RoundToInt (float f) => (int)Math.Round (f);
-		public static bool Approximately (float a, float b) => Math.Abs (b - a) < Math.Max (1e-6f * Math.Max (Math.Abs (a), Math.Abs (b)), 1e-5f);
 	}
 
 	public static class Random

@@ -65,7 +65,7 @@ namespace UnityEngine
 		public float[] layerCullDistances = new float [32];
 		public bool layerCullSpherical;
 
-		public static Camera main => Engine.Live<Camera> ().FirstOrDefault (c => c.enabled && c.CompareTag ("MainCamera"));
+		public static Camera main => Engine.Live<Camera> ().FirstOrDefault (c => c.enabled && c.tag == "MainCamera");
 
 		public float aspect => (float)Screen.width / Screen.height;
 
@@ -95,10 +95,9 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public TextAnchor alignment;
-		public int fontSize;
 		public GUIStyleState normal = new GUIStyleState ();
 		public GUIStyle () { }
-		public GUIStyle (GUIStyle other) { alignment = other.alignment; fontSize = other.fontSize; normal.textColor = other.normal.textColor; }
+		public GUIStyle (GUIStyle other) { alignment = other.alignment; normal.textColor = other.normal.textColor; }
 	}
 
 	public class GUISkin : Object
@@ -182,10 +181,8 @@ namespace UnityEngine
 
 		public void SetFloat (string name, float value) => values [name] = value;
 		public void SetInt (string name, int value) => values [name] = value;
-		public float GetFloat (string name) => values.TryGetValue (name, out float v) ? v : 0;
 		public void EnableKeyword (string keyword) => keywords.Add (keyword);
 		public void DisableKeyword (string keyword) => keywords.Remove (keyword);
-		public bool IsKeywordEnabled (string keyword) => keywords.Contains (keyword);
 	}
 
 	public class Renderer : Behaviour

@@ -148,14 +148,11 @@ namespace UnityEngine
 			Play (name);
 		}
 
-		public void ResetTrigger (string name) => triggers.Remove (name);
 		public bool IsTriggerSet (string name) => triggers.Contains (name);
 		public void SetBool (string name, bool value) => parameters [name] = value;
 		public bool GetBool (string name) => parameters.TryGetValue (name, out object v) && (bool)v;
 		public void SetInteger (string name, int value) => parameters [name] = value;
 		public int GetInteger (string name) => parameters.TryGetValue (name, out object v) ? (int)v : 0;
-		public void SetFloat (string name, float value) => parameters [name] = value;
-		public float GetFloat (string name) => parameters.TryGetValue (name, out object v) ? (float)v : 0;
 	}
 }
 
@@ -165,7 +162,6 @@ namespace UnityEngine.AI
 	{
 		public float speed = 3.5f, stoppingDistance;
 		public bool updateRotation = true;
-		public Vector3 velocity;
 		Vector3 target;
 		bool hasPath;
 
@@ -177,27 +173,15 @@ namespace UnityEngine.AI
 			}
 		}
 
-		public bool SetDestination (Vector3 value)
-		{
-			destination = value;
-			return true;
-		}
-
-		public float remainingDistance => hasPath ? Vector3.Distance (transform.position, target) : 0;
-
-		public void ResetPath () => hasPath = false;
-
 		// Straight toward the destination, stopping within stoppingDistance.
 		internal void Move ()
 		{
-			velocity = Vector3.zero;
 			if (!enabled || !hasPath)
 				return;
 			Vector3 to = target - transform.position;
 			float d = to.magnitude;
 			if (d <= stoppingDistance)
 				return;
-			velocity = to / d * speed;
 			transform.position += to / d * Mathf.Min (speed * Time.fixedDeltaTime, d - stoppingDistance);
 			if (updateRotation && (to.x != 0 || to.z != 0))
 				transform.rotation = Quaternion.LookRotation (new Vector3 (to.x, 0, to.z));

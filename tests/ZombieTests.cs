@@ -148,7 +148,7 @@ public class ZombieTests
 		float at = z.transform.position.z;
 		Assert.True (at < -28);
 		// Hit, it loses health, is pushed, and comes at the player
-		z.ApplyDamage (60, Vector3.back, "Player");
+		z.ApplyDamage (60, -Vector3.forward, "Player");
 		Assert.Equal (40, z.Health);
 		Assert.Equal (at - 1, z.transform.position.z, 3);
 		Game.Type ("50");
