@@ -65,7 +65,7 @@ namespace UnityEngine
 		public float[] layerCullDistances = new float [32];
 		public bool layerCullSpherical;
 
-		public static Camera main => Engine.Live<Camera> ().FirstOrDefault (c => c.enabled && c.tag == "MainCamera");
+		public static Camera main => Engine.Live<Camera> ().FirstOrDefault (c => c.enabled && c.gameObject.tag == "MainCamera");
 
 		public float aspect => (float)Screen.width / Screen.height;
 
@@ -110,7 +110,6 @@ namespace UnityEngine
 	{
 		public static List<string> Drawn = new List<string> ();
 		public static GUISkin skin = new GUISkin ();
-		public static Color color = Color.white;
 		public static void Label (Rect position, string text) => Drawn.Add (text);
 		public static void Label (Rect position, string text, GUIStyle style) => Drawn.Add (text);
 		public static void DrawTexture (Rect position, Texture image) => Drawn.Add (image?.name);
