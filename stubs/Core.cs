@@ -306,7 +306,7 @@ namespace UnityEngine
 			public bool done;
 		}
 
-		public static IEnumerable<GameObject> Objects => objects.Where (o => !o.destroyed).ToList ();
+		public static IEnumerable<GameObject> Objects => objects.ToList ();
 
 		public static void AddScene (string name, Action build) => scenes.Add ((name, build));
 
@@ -457,15 +457,17 @@ namespace UnityEngine
 				Send (m, message, args);
 		}
 
+		static bool Runs (MonoBehaviour m) => !m.destroyed && m.enabled && m.gameObject.activeInHierarchy;
+
 		static void Call (string message)
 		{
 			foreach (MonoBehaviour m in Behaviours ()) {
-				if (m.destroyed || !m.enabled || !m.gameObject.activeInHierarchy)
+				if (!Runs (m))
 					continue;
 				if (!m.started) {
 					m.started = true;
 					Send (m, "Start");
-					if (m.destroyed || !m.enabled || !m.gameObject.activeInHierarchy)
+					if (!Runs (m))
 						continue;
 				}
 				Send (m, message);
