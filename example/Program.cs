@@ -58,6 +58,11 @@ public static class Game
 				gizmos = "gizmos: " + string.Join (" | ", Gizmos.Drawn);
 			} else if (parts.Length == 2 && target == null)
 				Engine.Log.Add ("no active " + value[0]);
+			// As in Unity, a shown loading screen covers the buttons, and a button that is not interactable ignores the click
+			else if (parts[0] == "click" && Object.FindObjectOfType<Loading> () != null)
+				Engine.Log.Add ("the loading screen covers " + value[0]);
+			else if (parts[0] == "click" && !target.GetComponent<Button> ().interactable)
+				Engine.Log.Add (value[0] + " is not interactable");
 			else if (parts[0] == "click")
 				target.GetComponent<Button> ().onClick.Invoke ();
 			else if (parts[0] == "select" && target.GetComponent<Dropdown> () != null)

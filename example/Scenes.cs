@@ -158,7 +158,7 @@ public static class Scenes
 
 		var sounds = Obj ("SoundPlayer").AddComponent<SoundPlayer> ();
 		sounds.gameObject.AddComponent<AudioSource> ();
-		Obj ("Background", sounds.gameObject).AddComponent<AudioSource> ();
+		Obj ("Background", sounds.gameObject).AddComponent<AudioSource> ().loop = true;
 		sounds.StartSound = Clip ("Start", 3);
 		sounds.BackgroundSound = Clip ("Wind", 30);
 		sounds.Sounds = new[] { Clip ("Scream"), Clip ("Crow") };
@@ -184,7 +184,9 @@ public static class Scenes
 		}
 		if (name == "Campaign_2") {
 			var car = Obj ("Car", null, 6, 12);
-			car.AddComponent<AudioSource> ().clip = Clip ("CarAlarm", 3);
+			var siren = car.AddComponent<AudioSource> ();
+			siren.clip = Clip ("CarAlarm", 3);
+			siren.loop = true;
 			var signal = car.AddComponent<CarSignalization> ();
 			signal.Signal = Obj ("Signal", car);
 			signal.Halos = new[] { Obj ("HaloLeft", car), Obj ("HaloRight", car) };
@@ -195,6 +197,7 @@ public static class Scenes
 			// Out of the bots' way: the boss comes by the alarm only
 			var activate = Obj ("ActivateBoss", null, 0, -100).AddComponent<ActivateBoss> ();
 			activate.Monster = monster;
+			activate.viewCamera = Cutscene ("BossCamera", 8, 8, 30, cam);
 			// Without a fading body, so that its alarm outlives it
 			var alarm = Zombie (Obj ("MarkedZombie", null, 0, 14), false, false).AddComponent<ActivateCarAlarm> ();
 			alarm.spawners = spawners;
@@ -204,20 +207,12 @@ public static class Scenes
 			waves.enabled = false;
 
 			// Out of sight of the zombies, so that the route goes on
-			var bot = Survivor (Obj ("RouteBot", null, -30, 0), "Dean", true);
-			bot.GetComponent<AIController> ().UseWaypoints = true;
-			var route = Obj ("Route").AddComponent<WaypointController> ();
-			route.Target = bot;
-			for (int i = 0; i < 4; i++)
-				Obj ("Waypoint", route.gameObject, i % 3 == 0 ? -30 : -40, i < 2 ? 0 : 10).AddComponent<Waypoint> ().Index = i;
+			Route ((-30, 0), (-40, 0), (-40, 10), (-30, 10));
 		}
 		if (name == "Campaign_2_1") {
-			Camera cut = Cam ("CutsceneCamera", 10, 10, 40, false);
-			cut.gameObject.AddComponent<Animator> ().AddEvent ("Cutscene", 3, "switchCamera");
-			var back = cut.gameObject.AddComponent<SwitchCamera> ();
-			back.StateName = "Cutscene";
-			back.nCamera = cam;
-			Obj ("ActivateCamera", null, 0, 6).AddComponent<ActivateCamera> ().nCamera = cut;
+			Obj ("ActivateCamera", null, 0, 6).AddComponent<ActivateCamera> ().nCamera = Cutscene ("CutsceneCamera", 10, 10, 40, cam);
+			// Up past ActivateCamera's point, then ActivateBoss's: the bot stops two units short of each, and stays at the last
+			Route ((1, -4), (1, 8), (1, 16)).Loop = false;
 
 			// The entrance is a model only: its controller stays off, the clip's event puts the real boss at the point
 			var monster = Zombie (Obj ("BossEntrance", null, 0, 30, false), true);
@@ -229,6 +224,29 @@ public static class Scenes
 			entrance.NBot = boss;
 			Obj ("ActivateBoss", null, 0, 14).AddComponent<ActivateBoss> ().Monster = monster;
 		}
+	}
+
+	// The level's second bot, which walks the route while UseWaypoints is on
+	static WaypointController Route (params (float x, float z)[] points)
+	{
+		var bot = Survivor (Obj ("RouteBot", null, points[0].x, points[0].z), "Dean", true);
+		bot.GetComponent<AIController> ().UseWaypoints = true;
+		var route = Obj ("Route").AddComponent<WaypointController> ();
+		route.Target = bot;
+		for (int i = 0; i < points.Length; i++)
+			Obj ("Waypoint", route.gameObject, points[i].x, points[i].z).AddComponent<Waypoint> ().Index = i;
+		return route;
+	}
+
+	// Shown by a level's script; its clip's event hands back to the main camera
+	static Camera Cutscene (string name, float y, float z, float pitch, Camera back)
+	{
+		Camera cut = Cam (name, y, z, pitch, false);
+		cut.gameObject.AddComponent<Animator> ().AddEvent ("Cutscene", 3, "switchCamera");
+		var s = cut.gameObject.AddComponent<SwitchCamera> ();
+		s.StateName = "Cutscene";
+		s.nCamera = back;
+		return cut;
 	}
 
 	static GameObject Survivor (GameObject g, string character, bool bot)
@@ -349,10 +367,11 @@ public static class Scenes
 		var o = g.AddComponent<Options> ();
 		o.VSync = Drop ("VSync", g, o.SetVSync);
 		o.TextureQuality = Drop ("TextureQuality", g, o.SetTextureQuality);
+		// At the values that the defaults in Options mean: Antialiasing off, Shadows Medium, Color correction and Filmic grain on
 		o.Antialiasing = Drop ("Antialiasing", g, o.SetAntialiasing);
-		o.ShadowQuality = Drop ("ShadowQuality", g, o.SetShadowQuality);
-		o.ColorCorrection = Drop ("ColorCorrection", g, o.SetColorCorrection);
-		o.FilmicGrain = Drop ("FilmicGrain", g, o.SetFilmicGrain);
+		o.ShadowQuality = Drop ("ShadowQuality", g, o.SetShadowQuality, 1);
+		o.ColorCorrection = Drop ("ColorCorrection", g, o.SetColorCorrection, 1);
+		o.FilmicGrain = Drop ("FilmicGrain", g, o.SetFilmicGrain, 1);
 		o.SoundVolume = Obj ("SoundVolume", g).AddComponent<Slider> ();
 		o.SoundVolume.onValueChanged.AddListener (o.SetVolume);
 		MenuEvents m = menu;
@@ -369,11 +388,12 @@ public static class Scenes
 		return g.AddComponent<Camera> ();
 	}
 
+	// In the states that the options' defaults mean
 	static void Effects (Camera cam)
 	{
 		cam.gameObject.AddComponent<ScreenSpaceAmbientOcclusion> ();
 		cam.gameObject.AddComponent<NoiseAndGrain> ();
-		cam.gameObject.AddComponent<Antialiasing> ();
+		cam.gameObject.AddComponent<Antialiasing> ().enabled = false;
 	}
 
 	static GameObject Obj (string name, GameObject parent = null, float x = 0, float z = 0, bool active = true)
@@ -411,9 +431,10 @@ public static class Scenes
 		return button;
 	}
 
-	static Dropdown Drop (string name, GameObject parent, UnityAction<int> action)
+	static Dropdown Drop (string name, GameObject parent, UnityAction<int> action, int value = 0)
 	{
 		var dropdown = Obj (name, parent).AddComponent<Dropdown> ();
+		dropdown.value = value;
 		dropdown.onValueChanged.AddListener (action);
 		return dropdown;
 	}

@@ -26,10 +26,20 @@ public class AIController : PlayerBase
 		if (!GetHasFirstAid ())
 			FirstAid.enabled = false;
 
-		// Without the route it follows the player and stops near him
-		if (!UseWaypoints && GameController.Player != null)
+		// Out of the fight once its health has run out: it stands, and its weapons stop with its swing; what it scored stays
+		if (Health <= 0f)
 		{
+			agent.enabled = false;
+			GetComponent<AIWeaponController> ().GetCurrentWeaponObject ()._time = 0f;
+			GetComponent<AIWeaponController> ().enabled = false;
+			return;
+		}
+
+		// Without the route it follows the player and stops near him; so it goes on while no route leads it
+		if (!UseWaypoints && GameController.Player != null)
 			SetOtherPlayer (GameController.Player.gameObject);
+		if (GameController.Player != null && otherPlayer == GameController.Player.gameObject)
+		{
 			SetMoveVec (otherPlayer.transform.position);
 			if (agent.enabled)
 				agent.destination = Vector3.Distance (transform.position, moveVec) > FollowDistance ? moveVec : transform.position;

@@ -13,8 +13,8 @@ public class ActivateCarAlarm : MonoBehaviour {
         {
             Invoke("EnableAlarm", 1f);
             var bots = FindObjectsOfType<AIController>();
-            bots[0].SetUseWaypoints(false);
-            bots[1].SetUseWaypoints(false);
+            foreach (var bot in bots)
+                bot.SetUseWaypoints(false);
         });
     }
 

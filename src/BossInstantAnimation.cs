@@ -19,13 +19,12 @@ public class BossInstantAnimation : MonoBehaviour {
 
         if (BlockBots)
         {
-            bots[0].enabled = false;
-            bots[0].SetUseWaypoints(false);
-            bots[0].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
-
-            bots[1].enabled = false;
-            bots[1].SetUseWaypoints(false);
-            bots[1].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+            foreach (var bot in bots)
+            {
+                bot.enabled = false;
+                bot.SetUseWaypoints(false);
+                bot.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+            }
 
             GetComponent<ZombieController>().OnDestroy += (() =>
             {
@@ -46,17 +45,17 @@ public class BossInstantAnimation : MonoBehaviour {
 
     void ActivateBots()
     {
-        bots[0].SetUseWaypoints(true);
-        bots[1].SetUseWaypoints(true);
+        foreach (var bot in bots)
+            bot.SetUseWaypoints(true);
     }
 
     void EnableBots()
     {
-        bots[0].enabled = true;
-        bots[0].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
-
-        bots[1].enabled = true;
-        bots[1].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
+        foreach (var bot in bots)
+        {
+            bot.enabled = true;
+            bot.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
+        }
     }
 
     void Update()

@@ -69,6 +69,9 @@ public class PlayerBase : MonoBehaviour {
 			item.DestroyItem ();
 		}
 
+		// A survivor whose health has run out is not healed
+		if (Health <= 0f)
+			healTime = 0f;
 		if (healTime > 0f)
 		{
 			healTime -= Time.fixedDeltaTime;

@@ -38,7 +38,8 @@ namespace UnityEngine
 				Engine.destroys.Add ((obj, Time.time + t));
 		}
 
-		public static T FindObjectOfType<T> () where T : Object => Engine.Live<T> ().FirstOrDefault ();
+		// Unity fixes no order; the stand-in finds the newest first, as an object spawned at the start beside the scene's own
+		public static T FindObjectOfType<T> () where T : Object => Engine.Live<T> ().LastOrDefault ();
 		public static T[] FindObjectsOfType<T> () where T : Object => Engine.Live<T> ().ToArray ();
 	}
 
@@ -284,7 +285,7 @@ namespace UnityEngine
 		internal static List<Timer> timers = new List<Timer> ();
 		internal static List<Routine> routines = new List<Routine> ();
 		internal static bool building;
-		internal static float realTime;
+		internal static float realTime, audioTime;
 		static int? pending;
 		static int frameCount;
 		static float fixedTime;
@@ -320,7 +321,7 @@ namespace UnityEngine
 			sceneIndex = -1;
 			SceneName = null;
 			Time.timeScale = 1;
-			Time.time = Time.levelStart = realTime = fixedTime = 0;
+			Time.time = Time.levelStart = realTime = audioTime = fixedTime = 0;
 			Input.Held.Clear ();
 			Input.Down.Clear ();
 			Input.Axes.Clear ();
@@ -485,6 +486,9 @@ namespace UnityEngine
 		{
 			frameCount++;
 			realTime += FrameTime;
+			// The listener's pause holds every sound where it is
+			if (!AudioListener.pause)
+				audioTime += FrameTime;
 			float dt = FrameTime * Time.timeScale;
 			// Fixed steps out of scaled time: none while time stands still.
 			fixedTime += dt;

@@ -1,6 +1,7 @@
 // Stand-in for Unity's audio, camera, screen, immediate-mode GUI, gizmos and rendering types
 // (UnityEngine, UnityEngine.Rendering). Nothing is drawn or heard: what is drawn is kept in lists for
-// the host to print, sounds keep their playing state for their length in real frame time.
+// the host to print, sounds keep their playing state for their length in frame time that the listener's
+// pause holds.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,8 +21,8 @@ namespace UnityEngine
 		bool playing;
 		float start;
 
-		public bool isPlaying => playing && clip != null && (loop || Engine.realTime - start < clip.length);
-		public void Play () { playing = true; start = Engine.realTime; }
+		public bool isPlaying => playing && clip != null && (loop || Engine.audioTime - start < clip.length);
+		public void Play () { playing = true; start = Engine.audioTime; }
 		public void Stop () => playing = false;
 
 		public static void PlayClipAtPoint (AudioClip clip, Vector3 position)

@@ -48,14 +48,36 @@ public class LevelTests
 		Assert.True (z.Health == -20 && b.infectedKilled == 1);
 	}
 
-	// Beside Campaign_2's RouteBot, the companion's axe reads its own swing
+	// Beside Campaign_2's RouteBot the companion is the second survivor: the zombie behind it goes for it, and its axe's kill is its own
 	[Fact]
-	public void Job13_TheCompanionsAxeLandsBesideTheRouteBot ()
+	public void Job13_14_TheCompanionBesideTheRouteBotIsTheSecondSurvivor ()
 	{
 		Play.Level (2);
-		var z = Zombie (GameObject.Find ("BotPlayer").transform.position + new Vector3 (0, 0, -5));
-		Game.Type ("150");
-		Assert.True (z.Health < 100);
+		var b = GameObject.Find ("BotPlayer").GetComponent<AIController> ();
+		var z = Zombie (b.transform.position + new Vector3 (0, 0, -5));
+		Game.Type ("1");
+		Assert.True (Vector3.Distance (z.GetComponent<NavMeshAgent> ().destination, b.transform.position) < 0.1f);
+		Game.Type ("100");
+		Assert.True (z.Health <= 0 && b.infectedKilled == 1);
+	}
+
+	// Brought to 0 during its heal, the bot stays at 0, stands while the player goes and leaves the zombie passing it alone
+	[Fact]
+	public void Issue12_ABotAtNoHealthIsOutOfTheFight ()
+	{
+		Play.Level (0);
+		AIController b = GameController.CPU;
+		b.transform.position = GameObject.Find ("FirstAid").transform.position;
+		b.Health = 30;
+		Game.Type ("50");
+		Assert.True (b.IsHealing ());
+		b.Health = 0;
+		Game.Type ("1");
+		Vector3 at = b.transform.position;
+		GameController.Player.transform.position = at + new Vector3 (0, 0, 8);
+		var z = Zombie (at + new Vector3 (0, 0, -3));
+		Game.Type ("200");
+		Assert.True (b.Health == 0 && b.transform.position == at && z.Health == 100);
 	}
 
 	// Campaign_2's RouteBot walks its route; with the route off it makes for the player, on again it is back on the route
@@ -144,6 +166,9 @@ public class LevelTests
 		Assert.True (car.Enabled);
 		Game.Type ("10");
 		Assert.False (car.Enabled || car.GetComponent<AudioSource> ().isPlaying);
+		// With the route on again, the companion, which no route leads, follows the player
+		Game.Type ("100 Horizontal=1");
+		Assert.True (Vector3.Distance (GameController.CPU.transform.position, GameController.Player.transform.position) < 4);
 	}
 
 	// Campaign_2_1: the bot walks after the player past ActivateCamera, then to ActivateBoss, whose entrance puts the boss at BossPoint

@@ -96,6 +96,8 @@ public class MenuTests
 	public void Job6_OptionsApplyAndAreStoredForTheNextStartAndLevel ()
 	{
 		Play.Menu ();
+		// As the panel shows it on a fresh start
+		Assert.False (Play.Find<Antialiasing> ().enabled);
 		Game.Type ("click:Options");
 		Game.Type ("select:VSync=1 select:TextureQuality=2 select:ShadowQuality=3 select:ColorCorrection=0 select:FilmicGrain=0 select:SoundVolume=0.5");
 		Assert.Equal (1, QualitySettings.vSyncCount);
@@ -109,7 +111,9 @@ public class MenuTests
 		QualitySettings.vSyncCount = 0;
 		Game.Start ();
 		Game.Type ("Mouse0");
-		Game.Type ("1");
+		Game.Type ("80");
+		// The stored Off switches the menu camera's effects off
+		Assert.False (Play.Find<ScreenSpaceAmbientOcclusion> ().enabled || Play.Find<NoiseAndGrain> ().enabled);
 		Game.Type ("click:Options");
 		var o = Play.Find<Options> ();
 		Assert.Equal (new[] { 1, 0 }, new[] { o.VSync.value, o.FilmicGrain.value });
@@ -117,7 +121,6 @@ public class MenuTests
 		Assert.Equal (1, QualitySettings.vSyncCount);
 		Assert.Equal (0.5f, AudioListener.volume);
 
-		Game.Type ("80");
 		Game.Type ("click:StartCampaign");
 		Assert.StartsWith ("== Campaign_1 ==", Game.Type ("60"));
 		Assert.False (Play.Find<ScreenSpaceAmbientOcclusion> ().enabled);

@@ -110,8 +110,11 @@ public class PlayerTests
 		Play.Level (0);
 		Assert.Contains ("Continue", Game.Type ("Escape"));
 		Assert.True (Time.timeScale == 0 && AudioListener.pause && Cursor.visible);
+		// The pause holds the sounds: the level's 3 s start sound goes on after a 32 s pause
+		Game.Type ("1600");
 		Assert.DoesNotContain ("Continue", Game.Type ("click:Continue"));
 		Assert.True (Time.timeScale == 1 && !AudioListener.pause && !Cursor.visible);
+		Assert.True (Play.Find<SoundPlayer> ().GetComponent<AudioSource> ().isPlaying);
 	}
 
 	[Fact]
