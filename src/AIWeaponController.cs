@@ -164,7 +164,7 @@ public class AIWeaponController : MonoBehaviour
 		
 		for (int i = 0; i < Weapons.Length; i++) {
 			
-			if (Weapons[i].Priority>Weapons[best].Priority)
+			if (!Weapons[best].Enabled || Weapons[i].Priority>Weapons[best].Priority)
 			{
 				if (Weapons[i].ClipSize>0 || Weapons[i].Clips>0)
 				{

@@ -25,10 +25,10 @@ public class SafeZoneRotation : MonoBehaviour {
             transform.position = new Vector3(x, y, z);
 
             if (xz>1000)
-                xz=0;
+                xz-=Mathf.PI*2;
 
             if (yy > 1000)
-                yy = 0;
+                yy -= Mathf.PI * 2;
         }
         else
         {

@@ -48,7 +48,7 @@ public class VideoPlayer : MonoBehaviour
             else
                 isPlaying = false;
         }
-        else
+        else if (player != null)
         {
                 player.gameObject.SetActive(false);
         }
@@ -76,6 +76,7 @@ public class VideoPlayer : MonoBehaviour
 
         if (!isPlaying)
         {
+            if (player != null)
             player.gameObject.SetActive(false);
             transform.GetChild(0).gameObject.SetActive(true);
                 Application.LoadLevel(sceneName);

@@ -44,6 +44,8 @@ public class ZombieSpawnController : MonoBehaviour {
 		longLive = LongLive;
 		ForceBigInfection (dist, spwnrs, count);
 		force_infection = false;
+		zHealth = 0f;
+		longLive = false;
 		_timer = Random.Range (SpawnInterval, SpawnInterval * 2);
 	}
 	
@@ -173,6 +175,9 @@ public class ZombieSpawnController : MonoBehaviour {
 	}
 
 	IEnumerator SpawnZombie(float time, int index, Vector3 pos, bool infection = false) {
+		// The forced wave's health and long life, as they were when this zombie was ordered
+		float zHealth = this.zHealth;
+		bool longLive = this.longLive;
 		yield return new WaitForSeconds (time);
 		GameObject z = Instantiate (Zombies [Random.Range (0, Zombies.Length)], pos, Quaternion.identity) as GameObject;
 		z.GetComponent<ZombieController> ().Alarm ();

@@ -38,6 +38,12 @@ public class LevelTests
 		Play.Level (0);
 		AIController b = GameController.CPU;
 		var w = b.GetComponent<AIWeaponController> ();
+		// With equal priorities, the axe the bot takes back after the bat is the weapon it holds
+		foreach (var x in w.Weapons)
+			x.Priority = 0;
+		w.EnableWeapon (0);
+		w.EnableWeapon (1);
+		Assert.Equal (1, w.GetCurrentWeapon ());
 		var z = Zombie (new Vector3 (0, 0, -5));
 		int f = 0;
 		for (; !w.IsWeaponAttacking () && f < 99; f++)

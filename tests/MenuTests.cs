@@ -18,6 +18,12 @@ public class MenuTests
 		Play.Start ();
 		Game.Type ("10");
 		Assert.StartsWith ("== Menu ==", Game.Type ("Mouse0"));
+		// With no Video child under the player the menu loads all the same
+		Play.Start ();
+		GameObject.Find ("Video").name = "Movie";
+		Play.Find<VideoPlayer> ().Enable ();
+		Play.Find<VideoPlayer> ().Enable (true);
+		Assert.StartsWith ("== Menu ==", Game.Type ("1"));
 	}
 
 	[Fact]

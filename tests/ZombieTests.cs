@@ -110,10 +110,10 @@ public class ZombieTests
 		Assert.Empty (GameController.ZombieArray);
 		P.transform.position = Vector3.zero;
 
-		// A forced wave, as the gate switch starts it
+		// A forced wave with its own health and long life, as the car alarm starts it
 		bool ended = false;
 		waves.OnInfectionEnd += () => ended = true;
-		waves.ForceInfection (Object.FindObjectsOfType<ZombieSpawner> (), 30);
+		waves.ForceInfection (Object.FindObjectsOfType<ZombieSpawner> (), 30, 70, 50, true);
 		Game.Type ("150");
 		Assert.True (waves.transform.Find ("Music").GetComponent<AudioSource> ().isPlaying);
 		Assert.False (ended);
@@ -122,6 +122,16 @@ public class ZombieTests
 			Game.Type ("10");
 		}
 		Assert.True (ended);
+		// Once the wave's last zombies are down, the next timed group (no boss here) is an ordinary one
+		for (int i = 0; i < 40; i++) {
+			KillAll ();
+			Game.Type ("10");
+		}
+		waves.Bosses = new GameObject[0];
+		for (int i = 0; i < 600 && GameController.ZombieArray.Count == 0; i++)
+			Game.Type ("");
+		Assert.NotEmpty (GameController.ZombieArray);
+		Assert.All (GameController.ZombieArray, z => Assert.True (z.MaxHealth != 50 && z.GetComponent<TimedDestructor> () != null));
 	}
 
 	[Fact]
