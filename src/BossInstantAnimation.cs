@@ -64,7 +64,7 @@ public class BossInstantAnimation : MonoBehaviour {
 
    public void SetPosition()
     {
-        var boss = (GameObject)Instantiate(NBot, Point.position, Point.transform.rotation);
+        var boss = Instantiate(NBot, Point.position, Point.transform.rotation);
         boss.GetComponent<ZombieController>().RandomRotationAtStart = false;
         boss.GetComponent<ZombieController>().Alarm();
         boss.GetComponent<ZombieController>().Health = 800;

@@ -13,24 +13,24 @@ public class SpawnPoint : MonoBehaviour {
     {
         if (GameController.Character == GameController.CharacterType.Dean)
         {
-            GameObject player = Instantiate(PlayerDean, this.transform.position, this.transform.rotation) as GameObject;
+            GameObject player = Instantiate(PlayerDean, this.transform.position, this.transform.rotation);
             player.name = "Player";
 
             if (GameController.SurvivorsNumber > 0)
             {
-                GameObject bot = Instantiate(BotAnna, this.transform.GetChild(0).position, this.transform.rotation) as GameObject;
+                GameObject bot = Instantiate(BotAnna, this.transform.GetChild(0).position, this.transform.rotation);
                 bot.name = "BotPlayer";
             }
         }
 
         if (GameController.Character == GameController.CharacterType.Anna)
         {
-            GameObject player = Instantiate(PlayerAnna, this.transform.position, this.transform.rotation) as GameObject;
+            GameObject player = Instantiate(PlayerAnna, this.transform.position, this.transform.rotation);
             player.name = "Player";
 
             if (GameController.SurvivorsNumber > 0)
             {
-                GameObject bot = Instantiate(BotDean, this.transform.GetChild(0).position, this.transform.rotation) as GameObject;
+                GameObject bot = Instantiate(BotDean, this.transform.GetChild(0).position, this.transform.rotation);
                 bot.name = "BotPlayer";
             }
         }

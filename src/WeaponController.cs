@@ -82,7 +82,7 @@ public class WeaponController : MonoBehaviour {
 
 	private void Awake()
 	{
-		_Crosshair = (GameObject)Instantiate(Crosshair,Camera.main.gameObject.transform);
+		_Crosshair = Instantiate(Crosshair,Camera.main.gameObject.transform);
 
 		animator = GetComponent<Animator> ();
 		OutClipsText = GameObject.Find ("ClipsCanvasText").GetComponent<Text> ();
@@ -306,7 +306,7 @@ public class WeaponController : MonoBehaviour {
 				if (Weapons [CurrentWeapon].WeaponType != WeaponType.Cold) {
 					for (int i = 0; i < Weapons [CurrentWeapon].BulletsPerShot; i++) 
 					{
-						Bullet = (GameObject)Instantiate (Weapons [CurrentWeapon].BulletObject, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").position, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").rotation);
+						Bullet = Instantiate (Weapons [CurrentWeapon].BulletObject, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").position, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").rotation);
 						Bullet.transform.Rotate (new Vector3 (0, 
 						                                      Random.Range (-Weapons [CurrentWeapon].Range, Weapons [CurrentWeapon].Range), 
 						                                      0));
@@ -319,7 +319,7 @@ public class WeaponController : MonoBehaviour {
 						Bullet.GetComponent<Bullet> ().Player = "Player";
 					}
 
-					Bullet = (GameObject)Instantiate (MuzzleFlash, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").position, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").rotation);
+					Bullet = Instantiate (MuzzleFlash, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").position, Weapons [CurrentWeapon].Model.transform.FindChild ("Muzzle").rotation);
 					Bullet.transform.Rotate (new Vector3 (0, 
 					                                      Random.Range (-Weapons [CurrentWeapon].Range, Weapons [CurrentWeapon].Range), 
 					                                      0));
