@@ -116,19 +116,19 @@ public class AIWeaponController : MonoBehaviour
         // Удалим имеющийся тип оружия
         for (int i = 0; i < SelectedWeapons.Count; i++)
         {
-            WeaponType t1 = Weapons[SelectedWeapons[i]].WeaponType;
-            WeaponType t2 = Weapons[index].WeaponType;
+            WeaponType currentType = Weapons[SelectedWeapons[i]].WeaponType;
+            WeaponType enableType = Weapons[index].WeaponType;
 
-            if (t1 == AIWeaponController.WeaponType.Shotgun)
+            if (currentType == AIWeaponController.WeaponType.Shotgun)
             {
-                t1 = AIWeaponController.WeaponType.Rifle;
+                currentType = AIWeaponController.WeaponType.Rifle;
             }
-            if (t2 == AIWeaponController.WeaponType.Shotgun)
+            if (enableType == AIWeaponController.WeaponType.Shotgun)
             {
-                t2 = AIWeaponController.WeaponType.Rifle;
+                enableType = AIWeaponController.WeaponType.Rifle;
             }
 
-            if (t1 == t2)
+            if (currentType == enableType)
             {
                 DisableWeapon(SelectedWeapons[i]);
                 break;
@@ -322,18 +322,18 @@ public class AIWeaponController : MonoBehaviour
 			else
 			{
 				// Нужно определиться, хватит ли в резерве патронов
-				int n = Weapons[CurrentWeapon].MaxClipSize - Weapons[CurrentWeapon].ClipSize;
+				int need = Weapons[CurrentWeapon].MaxClipSize - Weapons[CurrentWeapon].ClipSize;
 				
-				if (Weapons[CurrentWeapon].Clips>=n)
+				if (Weapons[CurrentWeapon].Clips>=need)
 				{
 					Weapons[CurrentWeapon]._reload = false;
 					
-					Weapons[CurrentWeapon].ClipSize+=n;
+					Weapons[CurrentWeapon].ClipSize+=need;
 					
 					// Если нет бесконечных магазинов
 					if (!Weapons[CurrentWeapon].Infinity)
 					{
-						Weapons[CurrentWeapon].Clips-=n;
+						Weapons[CurrentWeapon].Clips-=need;
 					}
 				}
 				else
@@ -366,41 +366,41 @@ public class AIWeaponController : MonoBehaviour
 			// Если есть патроны, то стреляем
 			if (Weapons[CurrentWeapon].ClipSize>0)
 			{
-				GameObject a=null;
+				GameObject bullet=null;
 				
 				if (Weapons[CurrentWeapon].WeaponType!=WeaponType.Cold)
 				{
 					for (int i = 0; i < Weapons[CurrentWeapon].BulletsPerShot; i++) {
 						// Создадим заряд
-						a = (GameObject)Instantiate(Weapons[CurrentWeapon].BulletObject,
-						                            Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").position,
-						                            Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").rotation);
+						bullet = Instantiate(Weapons[CurrentWeapon].BulletObject,
+						                     Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").position,
+						                     Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").rotation);
 						
 						// Разбрасывание
-						a.transform.Rotate(new Vector3(0,Random.Range(-Weapons[CurrentWeapon].Range,
-						                                              Weapons[CurrentWeapon].Range),0));
+						bullet.transform.Rotate(new Vector3(0,Random.Range(-Weapons[CurrentWeapon].Range,
+						                                                   Weapons[CurrentWeapon].Range),0));
 						
 						// Обнулим наклон по x, z
-						a.transform.eulerAngles = new Vector3(0,a.transform.eulerAngles.y,0);
+						bullet.transform.eulerAngles = new Vector3(0,bullet.transform.eulerAngles.y,0);
 
-						if (a.GetComponent<Bullet>().Type == Bullet.BulletType.Mine)
+						if (bullet.GetComponent<Bullet>().Type == Bullet.BulletType.Mine)
 						{
-							a.GetComponent<Rigidbody>().AddForce(a.transform.forward * 15000 + a.transform.up * 1500);
+							bullet.GetComponent<Rigidbody>().AddForce(bullet.transform.forward * 15000 + bullet.transform.up * 1500);
 						}
 						
-						a.GetComponent<Bullet>().Damage = Weapons[CurrentWeapon].Damage;
-						a.GetComponent<Bullet>().Player = "CPU";
+						bullet.GetComponent<Bullet>().Damage = Weapons[CurrentWeapon].Damage;
+						bullet.GetComponent<Bullet>().Player = "CPU";
 					}
 					
-					a = (GameObject)Instantiate(MuzzleFlash,
-					                            Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").position,
-					                            Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").rotation);
+					bullet = Instantiate(MuzzleFlash,
+					                     Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").position,
+					                     Weapons[CurrentWeapon].Model.transform.FindChild("Muzzle").rotation);
 					
 					// Разбрасывание
-					a.transform.Rotate(new Vector3(0,Random.Range(-Weapons[CurrentWeapon].Range,
-					                                              Weapons[CurrentWeapon].Range),0));
+					bullet.transform.Rotate(new Vector3(0,Random.Range(-Weapons[CurrentWeapon].Range,
+					                                                   Weapons[CurrentWeapon].Range),0));
 					
-					a.transform.parent = Weapons[CurrentWeapon].Model.transform;
+					bullet.transform.parent = Weapons[CurrentWeapon].Model.transform;
 					
 					Weapons[CurrentWeapon].ClipSize--;
 				}
