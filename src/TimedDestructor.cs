@@ -76,9 +76,9 @@ public class TimedDestructor : MonoBehaviour {
 	}
 
     // Добавить все рендеры и материалы этого префаба
-    private void FindMaterials(Transform chld)
+    private void FindMaterials(Transform parent)
     {
-        Renderer[] rs = chld.GetComponents<Renderer>();
+        Renderer[] rs = parent.GetComponents<Renderer>();
 
         foreach (Renderer r in rs)
         {
@@ -88,9 +88,9 @@ public class TimedDestructor : MonoBehaviour {
             Materials.Add(mc);
         }
 
-        for (int i = 0; i < chld.childCount; i++)
+        for (int i = 0; i < parent.childCount; i++)
         {
-            Transform child = chld.GetChild(i);
+            Transform child = parent.GetChild(i);
 
             rs = child.GetComponents<Renderer>();
 

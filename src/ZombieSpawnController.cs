@@ -38,11 +38,11 @@ public class ZombieSpawnController : MonoBehaviour {
 		_spawnedZombies = new List<GameObject> ();
 	}
 
-	public void ForceInfection (ZombieSpawner[] spwnrs, int count, float dist = 70f, float ZombieHealth = 0f, bool LongLive = false) {
+	public void ForceInfection (ZombieSpawner[] spawners, int count, float dist = 70f, float ZombieHealth = 0f, bool LongLive = false) {
 		force_infection = true;
 		zHealth = ZombieHealth;
 		longLive = LongLive;
-		ForceBigInfection (dist, spwnrs, count);
+		ForceBigInfection (dist, spawners, count);
 		force_infection = false;
 		zHealth = 0f;
 		longLive = false;
@@ -110,7 +110,7 @@ public class ZombieSpawnController : MonoBehaviour {
 				if (Bosses.Length > 0) {
 					int rand = Random.Range (0, 2 + (3 - ((int)GameController.DifficultyLevel)));
 					if (rand == 1) {
-						GameObject boss = Instantiate (Bosses [Random.Range (0, Bosses.Length)], _points [i].transform.position, Quaternion.identity) as GameObject;
+						GameObject boss = Instantiate (Bosses [Random.Range (0, Bosses.Length)], _points [i].transform.position, Quaternion.identity);
 						boss.GetComponent<ZombieController> ().Alarm ();
 						spawn_boss = true;
 					}
@@ -151,7 +151,7 @@ public class ZombieSpawnController : MonoBehaviour {
 			}
 		}
 	}
-	void ForceBigInfection (float dist, ZombieSpawner[] pts, int count) {
+	void ForceBigInfection (float dist, ZombieSpawner[] spawners, int count) {
 		int spawn_count = count;
 
 
@@ -165,8 +165,8 @@ public class ZombieSpawnController : MonoBehaviour {
 		
 		List<Vector3> validPoints = new List<Vector3> ();
 
-		for (int v = 0; v < pts.Length; v++) {
-			validPoints.Add (pts[v].transform.position);
+		for (int v = 0; v < spawners.Length; v++) {
+			validPoints.Add (spawners[v].transform.position);
 		}
 		for (int v = 0; v < spawn_count; v++) {
 			Vector3 spawnPoint = validPoints [Random.Range (0, validPoints.Count)];
@@ -179,7 +179,7 @@ public class ZombieSpawnController : MonoBehaviour {
 		float zHealth = this.zHealth;
 		bool longLive = this.longLive;
 		yield return new WaitForSeconds (time);
-		GameObject z = Instantiate (Zombies [Random.Range (0, Zombies.Length)], pos, Quaternion.identity) as GameObject;
+		GameObject z = Instantiate (Zombies [Random.Range (0, Zombies.Length)], pos, Quaternion.identity);
 		z.GetComponent<ZombieController> ().Alarm ();
 		z.GetComponent<ZombieController> ().CurveDestination = false;
 		if (zHealth > 0) {
