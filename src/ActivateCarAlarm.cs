@@ -31,8 +31,6 @@ public class ActivateCarAlarm : MonoBehaviour {
         {
             Invoke("BossAlarm", 0.5f);
             Invoke("DestroySpawner", 5f);
-            var bots = FindObjectsOfType<AIController>();
-            
         });
     }
 
